@@ -21,15 +21,16 @@ public class GTPoolManagedList : MonoBehaviour
         var synced = new Dictionary<string, Component>();
         foreach (TData entry in list)
         {
+            string itemKey = key(entry);
             Component item;
-            if (items.TryGetValue(key(entry), out item))
-                items.Remove(key(entry));
+            if (items.TryGetValue(itemKey, out item))
+                items.Remove(itemKey);
             else
                 item = GTPool.placeCopy(itemPrefab.GetComponent<TItem>(), gameObject);
 
             item.gameObject.SetActive(true);
             item.transform.SetAsLastSibling();
-            synced[key(entry)] = item;
+            synced[itemKey] = item;
             setup(entry, (TItem)item);
         }
         Clear();
