@@ -100,6 +100,7 @@ public class GTCanvasParticleSystem : MonoBehaviour
 	private LinkedList<Particle> cleanup = new LinkedList<Particle>();
 	private bool spawning = false;
 	private bool coroutineStarted = false;
+	private bool burstSpawned = false;
 	private float runningTime = 0;
 	private float particlesLeftover = 0;
 	private double previousTime = 0;
@@ -250,10 +251,15 @@ public class GTCanvasParticleSystem : MonoBehaviour
 	{
 		if ( clearOnDisable == true )
 			Clear();
+		else
+			StopAllCoroutines();
 	}
 
 	private void OnEnable()
 	{
+		if ( coroutineStarted == true )
+			StartCoroutine( runParticleSystem() );
+
 		if ( startOnEnable == true )
 			StartSpawning();
 	}
@@ -272,6 +278,7 @@ public class GTCanvasParticleSystem : MonoBehaviour
 	private void RestartSystem()
 	{
 		runningTime = 0.0f;
+		burstSpawned = false;
 		particlesLeftover = 0.0f;
 	}
 
@@ -375,8 +382,9 @@ public class GTCanvasParticleSystem : MonoBehaviour
 
 		while ( true )
 		{
-			if ( runningTime == 0 )
+			if ( burstSpawned == false )
 			{
+				burstSpawned = true;
 				SpawnBurst( particleBurstCount );
 			}
 

@@ -143,6 +143,7 @@ public class GTFiles : GTSingletonBehaviour<GTFiles>
                 if (request.isHttpError || request.isNetworkError)
                 {
                     task.SetFailed($"Failed to load streaming asset '{fileName}' using a WebRequest: {request.error}", "");
+                    request.Dispose();
                     return;
                 }
 
@@ -159,6 +160,7 @@ public class GTFiles : GTSingletonBehaviour<GTFiles>
                     jsonString = Encoding.UTF8.GetString(contents); //UTF-8 No BOM
 
                 task.SetSucceeded(jsonString);
+                request.Dispose();
             }, null, onLoaded);
         }
         else
@@ -189,7 +191,7 @@ public class GTFiles : GTSingletonBehaviour<GTFiles>
 
     public static void OpenLogFileFolder()
     {
-        Application.OpenURL("~/Library/Logs/Unity/Player.log");
+        Application.OpenURL("file://" + Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.UserProfile), "Library/Logs/Unity"));
     }
 
     #endregion

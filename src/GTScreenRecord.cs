@@ -130,6 +130,7 @@ public class GTScreenRecord : GTSingletonBehaviour<GTScreenRecord>
 
         // Attach image to debug
         GTSingletonBehaviour<GTDebug>.I.LogRecordedScreen(image.EncodeToJPG(screenshotQuality));
+        Destroy(image);
 
         // since we recorded the screenshot, we need to restart the coroutine.
         RestartAdditionalRecorder();

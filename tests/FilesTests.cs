@@ -128,6 +128,7 @@ public class FilesTests : SceneTest
         EngineLoop.Step(0.01f);
         scene.screenRecord.RecordThisFrame();
         Assert.Equal(2, Screenshots.Length);
+        Assert.Empty(Resources.FindObjectsOfTypeAll<Texture2D>());
         Assert.Contains(Screenshots, s => JpgSize(s).SequenceEqual(new[] { 90, 90 }));
 
         scene.screenRecord.isRecordingEnabled = false;

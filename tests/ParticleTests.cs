@@ -58,6 +58,10 @@ public class ParticleTests : SceneTest
         Particles.StartSpawning();
         Assert.Equal(3, ActiveChildren(Particles));
         Assert.Equal(5, Particles.transform.childCount);
+        EngineLoop.Step(0.01f);
+        Assert.Equal(3, ActiveChildren(Particles));
+        ExampleScene.Frames(1.1f);
+        Assert.Equal(3, ActiveChildren(Particles));
     }
 
     [Fact]
@@ -82,6 +86,12 @@ public class ParticleTests : SceneTest
         ExampleScene.Frames(0.3f);
         Particles.gameObject.SetActive(false);
         Assert.True(ActiveChildren(Particles) > 0);
+
+        var particle = (RectTransform)Particles.transform.GetChild(Particles.transform.childCount - 1);
+        Vector2 frozenAt = particle.anchoredPosition;
+        Particles.gameObject.SetActive(true);
+        EngineLoop.Step(0.01f);
+        Assert.NotEqual(frozenAt, particle.anchoredPosition);
     }
 
     [Fact]

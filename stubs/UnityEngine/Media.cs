@@ -145,7 +145,7 @@ namespace UnityEngine.Networking
     /// <summary>
     /// A real HTTP GET, run in the background.
     /// </summary>
-    public class UnityWebRequest
+    public class UnityWebRequest : IDisposable
     {
         string url;
         public DownloadHandler downloadHandler = new DownloadHandler();
@@ -153,6 +153,8 @@ namespace UnityEngine.Networking
         public string error;
 
         public static UnityWebRequest Get(string uri) => new UnityWebRequest { url = uri };
+
+        public void Dispose() => downloadHandler.data = null;
 
         public UnityWebRequestAsyncOperation SendWebRequest()
         {

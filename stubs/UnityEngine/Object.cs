@@ -69,6 +69,11 @@ namespace UnityEngine
                         yield return field;
         }
 
+        /// <summary>
+        /// Unity waits for the end of the frame; the stand-in destroys at once.
+        /// </summary>
+        public static void Destroy(Object obj) => DestroyImmediate(obj);
+
         public static void DestroyImmediate(Object obj)
         {
             if (obj is GameObject gameObject)
