@@ -23,7 +23,7 @@ public class GTFormAdvancedPickerCrumb : MonoBehaviour
 
     public void OnPress()
     {
-        GTSingletonBehaviour<GTFormAdvancedPickerScreen>.I.Open(itemValue);
+        GTFormAdvancedPickerScreen.I.Open(itemValue);
     }
 
 

@@ -101,7 +101,7 @@ public class GTFormAdvancedPickerField : GTFormBaseElementGeneric<GTForm.Advance
         }
         else
         {
-            buttonField.FormattedAsset = GTSingletonBehaviour<GTFormManager>.I.Label_NothingSelected;
+            buttonField.FormattedAsset = GTFormManager.I.Label_NothingSelected;
         }
     }
 

@@ -54,12 +54,12 @@ public class GTFormAdvancedPickerItem : MonoBehaviour
 
     public void OnOpenPress()
     {
-        GTSingletonBehaviour<GTFormAdvancedPickerScreen>.I.Open(itemValue);
+        GTFormAdvancedPickerScreen.I.Open(itemValue);
     }
 
     public void OnPickPress()
     {
-        GTSingletonBehaviour<GTFormAdvancedPickerScreen>.I.Pick(itemValue);
+        GTFormAdvancedPickerScreen.I.Pick(itemValue);
     }
 
     #endregion

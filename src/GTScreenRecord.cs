@@ -129,7 +129,7 @@ public class GTScreenRecord : GTSingletonBehaviour<GTScreenRecord>
         camera.targetTexture = null; // added to avoid errors
 
         // Attach image to debug
-        GTSingletonBehaviour<GTDebug>.I.LogRecordedScreen(image.EncodeToJPG(screenshotQuality));
+        GTDebug.I.LogRecordedScreen(image.EncodeToJPG(screenshotQuality));
         Destroy(image);
 
         // since we recorded the screenshot, we need to restart the coroutine.
