@@ -164,10 +164,10 @@ public class GTFormAdvancedPickerScreen : GTSingletonBehaviour<GTFormAdvancedPic
     /// </summary>
     public void Pick(string pickedItemValue)
     {
-        var widthPreviousClick = UnityEngine.Time.realtimeSinceStartup - lastPickTime;
-        lastPickTime = UnityEngine.Time.realtimeSinceStartup;
+        var timeSincePreviousClick = Time.realtimeSinceStartup - lastPickTime;
+        lastPickTime = Time.realtimeSinceStartup;
 
-        if (pickedItemValue == this.pickedItemValue && widthPreviousClick < doubleClickTime)
+        if (pickedItemValue == this.pickedItemValue && timeSincePreviousClick < doubleClickTime)
         {
             Accept();
             return;
