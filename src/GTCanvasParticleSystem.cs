@@ -532,13 +532,13 @@ public class GTCanvasParticleSystem : MonoBehaviour
 		particles.AddLast( particle );
 	}
 
-	private void UpdateParticles( float deltatime )
+	private void UpdateParticles( float deltaTime )
 	{
 		LinkedListNode<Particle> node = particles.First;
 
 		while ( node != null )
 		{
-			node.Value.Tick( deltatime );
+			node.Value.Tick( deltaTime );
 			node = node.Next;
 		}
 	}
@@ -565,7 +565,7 @@ public class GTCanvasParticleSystem : MonoBehaviour
 
 	private double GetTime()
 	{
-		if ( GTEditorCoroutines.IsRegularCorouteAvailable == true )
+		if ( GTEditorCoroutines.IsRegularCoroutineAvailable == true )
 			return Time.time;
 
 #if UNITY_EDITOR

@@ -11,7 +11,7 @@ public static class GTEditorCoroutines
     private static readonly Dictionary<int, IEnumerator> routines = new Dictionary<int, IEnumerator>();
     private static int lastId = 0;
 
-    public static bool IsRegularCorouteAvailable => Application.isPlaying;
+    public static bool IsRegularCoroutineAvailable => Application.isPlaying;
 
     public static int Run(IEnumerator routine)
     {
