@@ -488,15 +488,15 @@ public class GTCanvasParticleSystem : MonoBehaviour
 		if ( directionFromCenter == true )
 		{
 			if ( position == Vector2.zero )
-				direction = (Vector2)( Quaternion.AngleAxis( UnityEngine.Random.value * 360.0f, Vector3.forward ) * (Vector3)Vector2.up );
+				direction = Quaternion.AngleAxis( UnityEngine.Random.value * 360.0f, Vector3.forward ) * Vector2.up;
 			else
 				direction = position.normalized;
 		}
 
 		if ( randomDirection == true )
-			direction = (Vector2)( Quaternion.AngleAxis( UnityEngine.Random.value * 360.0f, Vector3.forward ) * (Vector3)Vector2.up );
+			direction = Quaternion.AngleAxis( UnityEngine.Random.value * 360.0f, Vector3.forward ) * Vector2.up;
 
-		direction = (Vector2)( Quaternion.AngleAxis( this.startDirection + 180.0f * UnityEngine.Random.Range( -mutateStartDirection, mutateStartDirection ), Vector3.forward ) * (Vector3)direction );
+		direction = Quaternion.AngleAxis( this.startDirection + 180.0f * UnityEngine.Random.Range( -mutateStartDirection, mutateStartDirection ), Vector3.forward ) * direction;
 
 		GTCustomCanvasParticle customParticle = rt.GetComponent<GTCustomCanvasParticle>();
 
