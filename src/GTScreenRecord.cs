@@ -56,7 +56,7 @@ public class GTScreenRecord : GTSingletonBehaviour<GTScreenRecord>
 
 
         // Determine AR
-        float ar = ((float)Screen.width / (float)Screen.height);
+        float ar = (float)Screen.width / Screen.height;
 
         // Determine texture width based on fixed height
         int textureWidth = (int)(screenshotHeight * ar);
@@ -90,7 +90,7 @@ public class GTScreenRecord : GTSingletonBehaviour<GTScreenRecord>
 
 
         // Determine AR
-        float ar = ((float)Screen.width / (float)Screen.height);
+        float ar = (float)Screen.width / Screen.height;
 
         // Determine texture width based on fixed height
         int textureWidth = (int)(screenshotHeight * ar);
