@@ -87,8 +87,8 @@ public class GTFiles : GTSingletonBehaviour<GTFiles>
         try
         {
             // A single matching Deny rule overrides any number of Allow rules.
-            bool w = false;
-            bool d = false;
+            bool writeAllow = false;
+            bool writeDeny = false;
 
             // Ask security service for access the the desired folder.
             var acl = Directory.GetAccessControl(path); // <-- throws UnauthorizedAccessException
@@ -105,13 +105,13 @@ public class GTFiles : GTSingletonBehaviour<GTFiles>
                 if (((int)FileSystemRights.Write & (int)rule.FileSystemRights) == (int)FileSystemRights.Write) // Does it have the permission
                 {
                     if (rule.AccessControlType == AccessControlType.Allow)
-                        w = true;
+                        writeAllow = true;
                     else if (rule.AccessControlType == AccessControlType.Deny)
-                        d = true;
+                        writeDeny = true;
                 }
             }
 
-            return w && !d;
+            return writeAllow && !writeDeny;
         }
         catch (System.Exception e)
         {
