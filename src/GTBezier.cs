@@ -19,13 +19,13 @@ public class GTBezier
 	public static float Cubic( float t, float v1, float v2, float v3, float v4 )
 	{
 		// t is not clamped, so values outside 0 to 1 extrapolate past the end points.
-		float _A = 1.0f - t;
+		float oneMinusT = 1.0f - t;
 
 		// Bernstein weights for the four control points; at t = 0.5 they are 0.125, 0.375, 0.375,
 		// 0.125 and always sum to 1.
-		float lA = Mathf.Pow( _A, 3.0f );
-		float lB = 3.0f * t * Mathf.Pow( _A, 2.0f );
-		float lC = 3.0f * Mathf.Pow( t, 2.0f ) * _A;
+		float lA = Mathf.Pow( oneMinusT, 3.0f );
+		float lB = 3.0f * t * Mathf.Pow( oneMinusT, 2.0f );
+		float lC = 3.0f * Mathf.Pow( t, 2.0f ) * oneMinusT;
 		float lD = Mathf.Pow( t, 3.0f );
 
 		return lA * v1 + lB * v2 + lC * v3 + lD * v4;
@@ -36,11 +36,11 @@ public class GTBezier
 	/// </summary>
 	public static Vector2 Cubic( float t, Vector2 v1, Vector2 v2, Vector2 v3, Vector2 v4 )
 	{
-		float _A = 1.0f - t;
+		float oneMinusT = 1.0f - t;
 
-		float lA = Mathf.Pow( _A, 3.0f );
-		float lB = 3.0f * t * Mathf.Pow( _A, 2.0f );
-		float lC = 3.0f * Mathf.Pow( t, 2.0f ) * _A;
+		float lA = Mathf.Pow( oneMinusT, 3.0f );
+		float lB = 3.0f * t * Mathf.Pow( oneMinusT, 2.0f );
+		float lC = 3.0f * Mathf.Pow( t, 2.0f ) * oneMinusT;
 		float lD = Mathf.Pow( t, 3.0f );
 
 		return lA * v1 + lB * v2 + lC * v3 + lD * v4;
@@ -51,11 +51,11 @@ public class GTBezier
 	/// </summary>
 	public static Vector3 Cubic( float t, Vector3 v1, Vector3 v2, Vector3 v3, Vector3 v4 )
 	{
-		float _A = 1.0f - t;
+		float oneMinusT = 1.0f - t;
 
-		float lA = Mathf.Pow( _A, 3.0f );
-		float lB = 3.0f * t * Mathf.Pow( _A, 2.0f );
-		float lC = 3.0f * Mathf.Pow( t, 2.0f ) * _A;
+		float lA = Mathf.Pow( oneMinusT, 3.0f );
+		float lB = 3.0f * t * Mathf.Pow( oneMinusT, 2.0f );
+		float lC = 3.0f * Mathf.Pow( t, 2.0f ) * oneMinusT;
 		float lD = Mathf.Pow( t, 3.0f );
 
 		return lA * v1 + lB * v2 + lC * v3 + lD * v4;
@@ -96,13 +96,13 @@ public class GTBezier
 	{
 		// Example: t = 0 gives { 1, 0, 0, 0 }, returning v1 exactly; t = 1 gives { 0, 0, 0, 1 },
 		// returning v4.
-		float _A = 1.0f - t;
+		float oneMinusT = 1.0f - t;
 
 		return new float[] // { A, B, C, D }
 		{
-			Mathf.Pow( _A, 3.0f ),
-			3.0f * t * Mathf.Pow( _A, 2.0f ),
-			3.0f * Mathf.Pow( t, 2.0f ) * _A,
+			Mathf.Pow( oneMinusT, 3.0f ),
+			3.0f * t * Mathf.Pow( oneMinusT, 2.0f ),
+			3.0f * Mathf.Pow( t, 2.0f ) * oneMinusT,
 			Mathf.Pow( t, 3.0f )
 		};
 	}
