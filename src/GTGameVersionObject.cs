@@ -18,12 +18,12 @@ public class GTGameVersionObject : ScriptableObject
 	public int buildID = 0;
 
 	[Header( "Version" )]
-	public int majorVersion = 2; // item achanges upon release
+	public int majorVersion = 2; // changes upon release
 	/// <summary>
 	/// Increasing this resets buildVersion to 0, so 2.1.5 becomes 2.2.0.
 	/// </summary>
-	public int minorVersion = 1; // item achanges upon content update
-	public int buildVersion = 0; // item achanges upon every build
+	public int minorVersion = 1; // changes upon content update
+	public int buildVersion = 0; // changes upon every build
 
 	[ReadOnly]
 	public string version = "";
